@@ -9,7 +9,7 @@ using UnityEngine.UI;
 
 public class LevelHost
 {
-    const string Commands = "commands: wait S, tap|press|release|click NAME, key Escape, button METHOD";
+    const string Commands = "commands: wait S, tap|press|release|click NAME, key Escape, button METHOD, enter stop|end N, crash";
 
     //the HUD objects from left to right on the screen, each a sprite with a collider; the last three are inside controls
     static readonly string[] HudObjects = ("skipbtn hornButton radioButton levelStrip controls help passengerImage dollarSign passengerMissed pauseMenu banner settings "
@@ -134,6 +134,18 @@ public class LevelHost
                 break;
             case "button":
                 typeof(HudCameraScript).GetMethod(words[1]).Invoke(Hud, null);
+                Frame();
+                break;
+            case "enter":
+                //the vehicle enters stop N or its destination, if it is there to be entered
+                Transform stop = Hud.passengersArray[int.Parse(words[1].Split(' ')[1]) - 1];
+                GameObject entered = words[1].StartsWith("end") ? stop.GetChild(0).gameObject : stop.gameObject;
+                if (entered.activeInHierarchy)
+                    Vehicle.SendMessage("OnTriggerEnter", entered.GetComponent<Collider>());
+                Frame();
+                break;
+            case "crash":
+                Vehicle.SendMessage("OnCollisionEnter");
                 Frame();
                 break;
             default:

@@ -38,4 +38,61 @@ public class LevelTests
         Assert.Equal(" $ 250", level.Hud.earningText.text);
         Assert.Contains("interstitial ad loaded", log.ToString());
     }
+
+    [Fact]
+    public void EnteringAStopPicksUpItsPassenger()
+    {
+        LevelHost level = new LevelHost(3, 1);
+
+        Assert.Contains("| stops Stop1(0 waiting, end shown) |", level.Run("enter stop 1"));
+        Assert.True(level.Hud.passengerImage.activeSelf);
+        Assert.Contains("passenger 78 Sec", level.Run("wait 1"));
+    }
+
+    [Fact]
+    public void DroppingOffTheLastPassengerWinsTheLevel()
+    {
+        LevelHost level = new LevelHost(1, 1);
+        level.Run("enter stop 1");
+        level.Run("wait 5");
+
+        string line = level.Run("enter end 1");
+        Assert.Contains("| $ 100 |", line);
+        Assert.Contains("moving dollarSign", line);
+        Assert.Contains("| stops Stop2(3 waiting) Stop3(3 waiting) Stop4(3 waiting) Stop5(3 waiting) Stop6(3 waiting) |", line);
+        Assert.Contains("heard cashSoundClip", line);
+        Assert.Equal(80, level.Hud.passengerTime);
+        Assert.DoesNotContain("scene", level.Run("wait 1.9"));
+        Assert.EndsWith("scene Game Over, GameOver LevelComplete", level.Run("wait 0.2"));
+    }
+
+    [Fact]
+    public void APassengerRidingTooLongIsMissed()
+    {
+        PlayerPrefs.SetInt("TotalEarning", 100);
+        LevelHost level = new LevelHost(1, 1);
+        level.Run("enter stop 1");
+        level.Run("wait 80");
+        level.Run("button PetrolYes");
+
+        string line = level.Run("wait 0.8");
+        Assert.Contains("moving passengerMissed", line);
+        Assert.Contains("| stops Stop2(3 waiting)", line);
+        Assert.False(level.Hud.passengerImage.activeSelf);
+        Assert.Equal(6, level.Hud.passengerMissed.transform.position.y, 1);
+    }
+
+    [Fact]
+    public void CrashSoundsAndBusStopBrakes()
+    {
+        LevelHost level = new LevelHost(2, 1);
+        level.Run("tap gearButton");
+        level.Run("press raceButton");
+        level.Run("wait 2");
+        level.Run("release raceButton");
+
+        Assert.Contains("heard crashSoundClip", level.Run("crash"));
+        level.Run("button BusStopFunction");
+        Assert.Contains("Vehicle1 speed 0.0", level.Run("wait 1"));
+    }
 }

@@ -43,6 +43,30 @@ public class DriveScript : MonoBehaviour
         speed = speed > 0 ? Math.Max(0, speed - step) : Math.Min(0, speed + step);
     }
 
+    void OnTriggerEnter(Collider other)
+    {
+        Passenger stop = (Passenger)other.GetComponent("Passenger");
+        if (stop != null && stop.isReached == false && !(hudScript.startposition))
+        {
+            passengerScript = stop;
+            hudScript.startposition = true;
+            hudScript.passengerPickFunction(other.transform);
+        }
+        else if (other.tag == "PassengerEnd" && hudScript.startposition)
+        {
+            hudScript.passengerDroped();
+            hudScript.startposition = false;
+            hudScript.passengerImage.SetActive(false);
+            passengerScript.isReached = true;
+            hudScript.setArrayOfUnreachedPassengers();
+        }
+    }
+
+    void OnCollisionEnter()
+    {
+        hudScript.consumeLife();
+    }
+
     public void applyBreak()
     {
         breakOn = true;
