@@ -90,7 +90,9 @@ public class LevelHost
                 people.GetChild(j).gameObject.AddComponent<PassengerEnterAI>();
             }
         }
+        //the scene is loaded and its first frame played before the player can act
         PlayerLoop.Load();
+        Frame();
     }
 
     static FieldInfo Field(string name)
@@ -195,7 +197,8 @@ public class LevelHost
         status += " | shown " + string.Join(" ", HudObjects.Where(n => Find(n).activeInHierarchy))
             + " | moving " + string.Join(" ", PlayerLoop.objects.Where(o => o.GetComponent<iTween>() != null).Select(o => o.name))
             + " | stops " + string.Join(" ", stops)
-            + string.Format(" | {0} speed {1:0.0} | camera {2}", string.Join(" ", Hud.Vehicles.Where(v => v.activeSelf).Select(v => v.name)), Vehicle.GetComponent<DriveScript>().speed, Camera.transform.position - Vehicle.transform.position)
+            + string.Format(" | {0} speed {1:0.0} engine pitch {2:0.00} | camera {3}", string.Join(" ", Hud.Vehicles.Where(v => v.activeSelf).Select(v => v.name)),
+                Vehicle.GetComponent<DriveScript>().speed, Vehicle.audio.pitch, Camera.transform.position - Vehicle.transform.position)
             + " | heard " + string.Join(" ", AudioSource.played.Skip(heard).Select(c => c.name)) + (AudioListener.volume == 0 ? " (muted)" : "");
         heard = AudioSource.played.Count;
         if (Application.loadedLevelName != null)
