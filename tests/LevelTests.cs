@@ -252,6 +252,7 @@ public class LevelTests
         Assert.Contains("| stops Stop2(3 waiting)", line);
         Assert.False(level.Hud.passengerImage.activeSelf);
         Assert.Equal(6, level.Hud.passengerMissed.transform.position.y, 1);
+        Assert.DoesNotContain("scene", level.Run("wait 2.1"));
     }
 
     [Fact]

@@ -500,7 +500,6 @@ public class HudCameraScript : MonoBehaviour
             passengerTime = levelTime;
         }
 
-        numberOfPassengers++;
         passengerImage.SetActive(false);
         driveScript.passengerScript.isReached = true;
         setArrayOfUnreachedPassengers();
