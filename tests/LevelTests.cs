@@ -186,6 +186,12 @@ public class LevelTests
         Assert.Equal(1, AudioListener.volume);
         Assert.Contains("settingsbtn", level.Run("button Cross"));
         Assert.False(level.Hud.settings.activeSelf);
+        foreach (string choice in new[] { "Tilt", "Steeringfn" })
+        {
+            level.Run("button " + choice);
+            level = new LevelHost(2, 1);
+            Assert.Equal(new[] { choice == "Tilt", choice == "Steeringfn" }, new[] { level.Hud.tilt.activeSelf, level.Hud.Steering.activeSelf });
+        }
     }
 
     [Fact]

@@ -275,15 +275,15 @@ public class HudCameraScript : MonoBehaviour
         if (PlayerPrefs.GetInt("controls") == 0)
         {
             Debug.Log("steering");
-            tilt.SetActive(true);
-            Steering.SetActive(false);
+            Steering.SetActive(true);
+            tilt.SetActive(false);
             SteerArrows.SetActive(false);
         }
         if (PlayerPrefs.GetInt("controls") == 1)
         {
             Debug.Log("tilt");
-            Steering.SetActive(true);
-            tilt.SetActive(false);
+            tilt.SetActive(true);
+            Steering.SetActive(false);
             SteerArrows.SetActive(false);
         }
         if (PlayerPrefs.GetInt("controls") == 2)
