@@ -161,10 +161,10 @@ public class LevelHost
         return (GameObject)Field(name).GetValue(Hud);
     }
 
-    // a finger on that HUD object: it begins or ends there
+    // a finger on that HUD object, one finger an object: it begins or ends there
     void Touch(string name, TouchPhase phase)
     {
-        Touch touch = new Touch { position = Find(name).transform.position, phase = phase };
+        Touch touch = new Touch { position = Find(name).transform.position, phase = phase, fingerId = Array.IndexOf(HudObjects, name) };
         int index = Input.touches.FindIndex(t => t.position.Equals(touch.position));
         if (index < 0)
             Input.touches.Add(touch);
@@ -178,7 +178,7 @@ public class LevelHost
         PlayerLoop.Frame(1f / 30);
         Input.touches.RemoveAll(t => t.phase == TouchPhase.Ended);
         for (int i = 0; i < Input.touches.Count; i++)
-            Input.touches[i] = new Touch { position = Input.touches[i].position, phase = TouchPhase.Stationary };
+            Input.touches[i] = new Touch { position = Input.touches[i].position, phase = TouchPhase.Stationary, fingerId = Input.touches[i].fingerId };
     }
 
     public string Status()

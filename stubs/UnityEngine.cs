@@ -280,6 +280,7 @@ namespace UnityEngine
     {
         public Vector3 position;
         public TouchPhase phase;
+        public int fingerId;
     }
 
     // what the player does this frame, set by the level host

@@ -125,6 +125,11 @@ public class LevelTests
         level.Run("release raceButton");
         Assert.Contains("gear Gear2", level.Run("tap gearButton"));
         Assert.Equal(0, level.Hud.direction);
+
+        level.Run("press Steering");
+        level.Run("press raceButton");
+        level.Run("release raceButton");
+        Assert.False(level.Hud.driveScript.raceOn);
     }
 
     [Fact]

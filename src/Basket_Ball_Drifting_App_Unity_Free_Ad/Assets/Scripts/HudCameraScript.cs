@@ -77,6 +77,8 @@ public class HudCameraScript : MonoBehaviour
     public static int pauseButtonClick = 0;
 
     public Touch touch;
+    //finger of the last touch that began on the HUD
+    int touchIndex;
     bool isRadioOn;
     bool isTimeWarning;
     public GameObject InsufficientCashdialogue;
@@ -178,8 +180,6 @@ public class HudCameraScript : MonoBehaviour
 
 
 
-        int touchIndex = 0;
-
         for (int i = 0; i < Input.touchCount; i++)
         {
             touch = Input.GetTouch(i);
@@ -188,10 +188,10 @@ public class HudCameraScript : MonoBehaviour
             {
                 if (touch.phase == TouchPhase.Began)
                 {
-                    touchIndex = i;
+                    touchIndex = touch.fingerId;
                     touchBegainFunctions(hit);
                 }
-                if (touch.phase == TouchPhase.Ended && i == touchIndex)
+                if (touch.phase == TouchPhase.Ended && touch.fingerId == touchIndex)
                 {
                     touchEndFunctions(hit);
                 }
