@@ -55,7 +55,7 @@ public class LevelHost
             Field(name).SetValue(Hud, new AudioClip { name = name });
 
         Hud.Vehicles = new GameObject[3];
-        for (int i = 0; i < 3; i++)
+        for (int i = 0; i < Hud.Vehicles.Length; i++)
         {
             Hud.Vehicles[i] = new GameObject("Vehicle" + (i + 1));
             Hud.Vehicles[i].AddComponent<DriveScript>().hudScript = Hud;
@@ -70,7 +70,7 @@ public class LevelHost
 
         //six passenger stops along the road, each with its destination and its people waiting
         Hud.passengersArray = new Transform[6];
-        for (int i = 0; i < 6; i++)
+        for (int i = 0; i < Hud.passengersArray.Length; i++)
         {
             Transform stop = Hud.passengersArray[i] = new GameObject("Stop" + (i + 1)).transform;
             stop.position = new Vector3(100, 0, 400 * (i + 1));
