@@ -165,7 +165,7 @@ public class LevelHost
     void Touch(string name, TouchPhase phase)
     {
         Touch touch = new Touch { position = Find(name).transform.position, phase = phase, fingerId = Array.IndexOf(HudObjects, name) };
-        int index = Input.touches.FindIndex(t => t.position.Equals(touch.position));
+        int index = Input.touches.FindIndex(t => t.fingerId == touch.fingerId);
         if (index < 0)
             Input.touches.Add(touch);
         else
@@ -178,7 +178,11 @@ public class LevelHost
         PlayerLoop.Frame(1f / 30);
         Input.touches.RemoveAll(t => t.phase == TouchPhase.Ended);
         for (int i = 0; i < Input.touches.Count; i++)
-            Input.touches[i] = new Touch { position = Input.touches[i].position, phase = TouchPhase.Stationary, fingerId = Input.touches[i].fingerId };
+        {
+            Touch held = Input.touches[i];
+            held.phase = TouchPhase.Stationary;
+            Input.touches[i] = held;
+        }
     }
 
     public string Status()
